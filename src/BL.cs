@@ -5,7 +5,7 @@ using Microsoft.Win32;
 
 namespace IEToolbarEngine
 {
-    class BL
+    public class BL
     {
         ModifyRegistry myRegistry = new ModifyRegistry();
         private static user_auth auth = new user_auth();

@@ -1,0 +1,20 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Windows.Forms;
+
+namespace IEToolbarEngine
+{
+    class ScreenCapture
+    {
+        public void CaptureScreenToFile(string filename, ImageFormat format)
+        {
+            Rectangle bounds = Screen.PrimaryScreen.Bounds;
+            Bitmap bitmap = new Bitmap(bounds.Width, bounds.Height);
+            Graphics g = Graphics.FromImage(bitmap);
+            g.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
+            g.Dispose();
+            bitmap.Save(filename, format);
+            bitmap.Dispose();
+        }
+    }
+}
