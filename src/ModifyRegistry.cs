@@ -1,17 +1,16 @@
-using System;
 using Microsoft.Win32;
 
 namespace Utility.ModifyRegistry
 {
     public class ModifyRegistry
     {
-        private String subKey = "SOFTWARE\\IEToolbarEngine";
+        private RegistryKey key = Registry.CurrentUser.CreateSubKey("SOFTWARE\\IEToolbarEngine");
 
         public bool Write(string KeyName, string Value)
         {
             try
             {
-                Registry.CurrentUser.CreateSubKey(subKey).SetValue(KeyName, Value);
+                key.SetValue(KeyName, Value);
                 return true;
             }
             catch
@@ -22,14 +21,14 @@ namespace Utility.ModifyRegistry
 
         public string Read(string KeyName)
         {
-            return (string)Registry.GetValue("HKEY_CURRENT_USER\\" + subKey, KeyName, null);
+            return (string)key.GetValue(KeyName);
         }
 
         public bool DeleteKey(string KeyName)
         {
             try
             {
-                Registry.CurrentUser.CreateSubKey(subKey).DeleteValue(KeyName, false);
+                key.DeleteValue(KeyName, false);
                 return true;
             }
             catch

@@ -10,11 +10,8 @@ namespace IEToolbarEngine
         {
             Rectangle bounds = Screen.PrimaryScreen.Bounds;
             Bitmap bitmap = new Bitmap(bounds.Width, bounds.Height);
-            Graphics g = Graphics.FromImage(bitmap);
-            g.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
-            g.Dispose();
+            Graphics.FromImage(bitmap).CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
             bitmap.Save(filename, format);
-            bitmap.Dispose();
         }
     }
 }

@@ -3,16 +3,15 @@ using System.Collections;
 using System.IO;
 using System.Net;
 
-// Stand-in for Internet Explorer's SHDocVw: the windows opened in this process, with no browser behind them.
+// Stand-in for Internet Explorer: the windows opened in this process, with no browser behind them.
 namespace SHDocVw
 {
-    public class ShellWindows : IEnumerable
+    public class ShellWindows : ArrayList
     {
         internal static ArrayList windows = new ArrayList();
 
-        public IEnumerator GetEnumerator()
+        public ShellWindows() : base(windows)
         {
-            return windows.GetEnumerator();
         }
     }
 
@@ -28,14 +27,12 @@ namespace SHDocVw
 
         public void Navigate(string URL)
         {
-            mshtml.IHTMLDocument2 document = new mshtml.IHTMLDocument2();
-            document.url = URL;
-            Document = document;
+            Document = new mshtml.IHTMLDocument2 { url = URL };
         }
     }
 }
 
-// Stand-in for Internet Explorer's mshtml: the document of a loaded page.
+// Stand-in for Internet Explorer's document of a page.
 namespace mshtml
 {
     public class IHTMLDocument2
@@ -44,7 +41,7 @@ namespace mshtml
     }
 }
 
-// Small working replacement of CDO's MHTML export: the page at a URL as one MHTML message.
+// Replaces CDO's MHTML export: the page at a URL as one MHTML message.
 namespace CDO
 {
     public enum CdoMHTMLFlags
@@ -54,25 +51,23 @@ namespace CDO
 
     public class MessageClass
     {
-        private string message;
+        ADODB.Stream stream = new ADODB.Stream();
 
         public void CreateMHTMLBody(string URL, CdoMHTMLFlags Flags, string UserName, string Password)
         {
-            string page = new WebClient().DownloadString(URL);
-            string boundary = "----=_NextPart_" + Guid.NewGuid().ToString("N");
-            message = "MIME-Version: 1.0\r\nContent-Type: multipart/related; type=\"text/html\"; boundary=\"" + boundary + "\"\r\n\r\n--" + boundary
-                + "\r\nContent-Type: text/html; charset=\"utf-8\"\r\nContent-Transfer-Encoding: 8bit\r\nContent-Location: " + URL + "\r\n\r\n"
-                + page + "\r\n--" + boundary + "--\r\n";
+            string boundary = Guid.NewGuid().ToString();
+            stream.text = "MIME-Version: 1.0\r\nContent-Type: multipart/related; boundary=\"" + boundary + "\"\r\n\r\n--" + boundary
+                + "\r\nContent-Type: text/html\r\nContent-Location: " + URL + "\r\n\r\n" + new WebClient().DownloadString(URL) + "\r\n--" + boundary + "--\r\n";
         }
 
         public ADODB.Stream GetStream()
         {
-            return new ADODB.Stream(message);
+            return stream;
         }
     }
 }
 
-// Small working replacement of ADODB's Stream: the text of a message, saved to a file.
+// Replaces ADODB's Stream: a message saved to a file.
 namespace ADODB
 {
     public enum SaveOptionsEnum
@@ -83,17 +78,11 @@ namespace ADODB
 
     public class Stream
     {
-        private string text;
-
-        internal Stream(string text)
-        {
-            this.text = text;
-        }
+        internal string text;
 
         public void SaveToFile(string FileName, SaveOptionsEnum Options)
         {
-            FileMode mode = Options == SaveOptionsEnum.adSaveCreateOverWrite ? FileMode.Create : FileMode.CreateNew;
-            StreamWriter writer = new StreamWriter(new FileStream(FileName, mode));
+            StreamWriter writer = new StreamWriter(new FileStream(FileName, Options == SaveOptionsEnum.adSaveCreateOverWrite ? FileMode.Create : FileMode.CreateNew));
             writer.Write(text);
             writer.Close();
         }
