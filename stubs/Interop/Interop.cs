@@ -41,7 +41,7 @@ namespace mshtml
     }
 }
 
-// Replaces CDO's MHTML export: the page at a URL as one MHTML message.
+// Small working replacement of CDO's MHTML export: the page at a URL as one MHTML message.
 namespace CDO
 {
     public enum CdoMHTMLFlags
@@ -67,7 +67,7 @@ namespace CDO
     }
 }
 
-// Replaces ADODB's Stream: a message saved to a file.
+// Small working replacement of ADODB's Stream: a message saved to a file.
 namespace ADODB
 {
     public enum SaveOptionsEnum
