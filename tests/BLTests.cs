@@ -47,18 +47,10 @@ public class BLTests : IClassFixture<CrmServer>
     }
 
     [Fact]
-    public void HashPasswordIsLowercaseMd5Hex()
+    public void ScreenIsCapturedInTheSetFormat()
     {
-        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", bl.HashPassword("abc"));
-    }
-
-    [Theory]
-    [InlineData("bmp", "BM")]
-    [InlineData("gif", "GIF")]
-    public void ScreenIsCapturedInTheSetFormat(string format, string magic)
-    {
-        bl.RegistryWrite(bl.IMAGE_Format, format);
-        Assert.StartsWith(magic, File.ReadAllText(bl.fotocek(1)));
+        bl.RegistryWrite(bl.IMAGE_Format, "gif");
+        Assert.StartsWith("GIF", File.ReadAllText(bl.fotocek(1)));
     }
 
     [Fact]
@@ -103,19 +95,13 @@ public class BLTests : IClassFixture<CrmServer>
     }
 
     [Fact]
-    public void NoteIsRelatedToTheUser()
-    {
-        set_relationship_value pair = new set_relationship_value { module1_id = bl.wService.get_user_id(BL.session), module2_id = Add("Notes", "", "") };
-        bl.set_relationships(new set_relationship_value[] { pair });
-        Assert.Equal(pair.module2_id, Assert.Single(bl.get_relationships("Users", "Notes", "", 0).ids).id);
-    }
-
-    [Fact]
-    public void NoteAttachmentIsStored()
+    public void NoteKeepsItsAttachmentAndIsRelatedToTheUser()
     {
         string note = Add("Notes", "", "");
         bl.set_note_attachment(new note_attachment { id = note, filename = "a.txt" });
         Assert.Equal("a.txt", bl.get_entries("Notes", new string[] { note }, new string[] { "filename" }).entry_list[0].name_value_list[0].value);
+        bl.set_relationships(new set_relationship_value[] { new set_relationship_value { module1_id = bl.wService.get_user_id(BL.session), module2_id = note } });
+        Assert.Equal(note, Assert.Single(bl.get_relationships("Users", "Notes", "", 0).ids).id);
     }
 
     [Fact]

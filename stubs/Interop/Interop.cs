@@ -72,7 +72,6 @@ namespace ADODB
 {
     public enum SaveOptionsEnum
     {
-        adSaveCreateNotExist = 1,
         adSaveCreateOverWrite = 2
     }
 
@@ -82,9 +81,7 @@ namespace ADODB
 
         public void SaveToFile(string FileName, SaveOptionsEnum Options)
         {
-            StreamWriter writer = new StreamWriter(new FileStream(FileName, Options == SaveOptionsEnum.adSaveCreateOverWrite ? FileMode.Create : FileMode.CreateNew));
-            writer.Write(text);
-            writer.Close();
+            File.WriteAllText(FileName, text);
         }
     }
 }
