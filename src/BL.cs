@@ -233,7 +233,7 @@ namespace IEToolbarEngine
                 {
                     string filename = System.IO.Path.GetFileNameWithoutExtension(ie.FullName).ToLower();//ignorecase
 
-                    if (filename.Equals("iexplore"))
+                    if (filename.Equals("iexplore") && ie.Document is mshtml.IHTMLDocument2)
                     {
                         mshtml.IHTMLDocument2 htmldoc = ie.Document as mshtml.IHTMLDocument2;
                         fileUrl = htmldoc.url;
@@ -248,6 +248,7 @@ namespace IEToolbarEngine
                 {
                     ADODB.Stream stream = msg.GetStream();
                     stream.SaveToFile(mht + @"/test.mht", ADODB.SaveOptionsEnum.adSaveCreateOverWrite);
+                    stream.Close();
                 }
                 return true;
             }
@@ -270,8 +271,7 @@ namespace IEToolbarEngine
                 System.Drawing.Imaging.ImageFormat format = null;
                 if (img == "mht")
                 {
-                    SaveWorkMht(temp_file);
-                    temp_file += @"/test.mht";
+                    temp_file = SaveWorkMht(temp_file) ? temp_file + @"/test.mht" : null;
                 }
                 else
                 {
@@ -291,7 +291,7 @@ namespace IEToolbarEngine
                     {
                         format = System.Drawing.Imaging.ImageFormat.Jpeg;
                     }
-                    temp_file += @"/tempPictureCrm.jpg";
+                    temp_file += @"/tempPictureCrm." + (img == "bmp" || img == "gif" ? img : "jpg");
 
                     if (mode == 1)
                     {

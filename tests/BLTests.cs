@@ -59,6 +59,7 @@ public class BLTests : IClassFixture<CrmServer>
         string page = Path.GetTempFileName();
         File.WriteAllText(page, "saved page");
         new SHDocVw.InternetExplorer().Navigate(new Uri(page).AbsoluteUri);
+        new SHDocVw.InternetExplorer { Document = new object() };
         bl.RegistryWrite(bl.IMAGE_Format, "mht");
         string mht = File.ReadAllText(bl.fotocek(1));
         Assert.Contains("multipart/related", mht);

@@ -83,5 +83,9 @@ namespace ADODB
         {
             File.WriteAllText(FileName, text);
         }
+
+        public void Close()
+        {
+        }
     }
 }
