@@ -243,13 +243,9 @@ namespace IEToolbarEngine
                 CDO.MessageClass msg = new CDO.MessageClass();
                 msg.CreateMHTMLBody(fileUrl, CDO.CdoMHTMLFlags.cdoSuppressNone, "", "");
 
-                string ext = null;
-                if (ext != "b")
-                {
-                    ADODB.Stream stream = msg.GetStream();
-                    stream.SaveToFile(mht + @"/test.mht", ADODB.SaveOptionsEnum.adSaveCreateOverWrite);
-                    stream.Close();
-                }
+                ADODB.Stream stream = msg.GetStream();
+                stream.SaveToFile(mht + @"/test.mht", ADODB.SaveOptionsEnum.adSaveCreateOverWrite);
+                stream.Close();
                 return true;
             }
             catch (Exception ex)
