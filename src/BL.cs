@@ -176,8 +176,7 @@ namespace IEToolbarEngine
         {
             String user_name = RegistryRead(USER_key);
             String password = HashPassword(RegistryRead(PASS_key));
-            contact_detail[] list = wService.contact_by_email(user_name, password, Email);
-            return list;
+            return wService.contact_by_email(user_name, password, Email);
 
         }
 
