@@ -84,19 +84,19 @@ namespace IEToolbarEngine
             try
             {
 
-                QuariZaSoap l= new QuariZaSoap();
-                l.Url = URL + "soap.asmx?wsdl";
-                String l_v = l.get_server_version();
+                QuariZaSoap service= new QuariZaSoap();
+                service.Url = URL + "soap.asmx?wsdl";
+                String server_version = service.get_server_version();
                 try
                 {
-                    String res = l.create_session(UserName,HashPassword(Password));
+                    String res = service.create_session(UserName,HashPassword(Password));
                     if (res == "Success")
                     {
                         user_auth auth = new user_auth();
                         auth.password = HashPassword(Password);
                         auth.user_name = UserName;
-                        auth.version = l_v;
-                        l.login(auth, "Outlook");
+                        auth.version = server_version;
+                        service.login(auth, "Outlook");
                         return true;
                     }
                     else
