@@ -224,7 +224,7 @@ namespace IEToolbarEngine
         {
             try
             {
-                string mht = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
+                string folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
                 string fileUrl = null;
 
                 SHDocVw.ShellWindows shellWindows = new SHDocVw.ShellWindows();
@@ -243,7 +243,7 @@ namespace IEToolbarEngine
                 msg.CreateMHTMLBody(fileUrl, CDO.CdoMHTMLFlags.cdoSuppressNone, "", "");
 
                 ADODB.Stream stream = msg.GetStream();
-                stream.SaveToFile(mht + @"/test.mht", ADODB.SaveOptionsEnum.adSaveCreateOverWrite);
+                stream.SaveToFile(folder + @"/test.mht", ADODB.SaveOptionsEnum.adSaveCreateOverWrite);
                 stream.Close();
                 return true;
             }
